@@ -149,6 +149,9 @@ $Shortcut.Save()
             }
 
             // 3. Extract ZIP to target folder
+            // The button stays disabled from here on, so a second click can't rewrite the archive
+            // while it is being read; it comes back only when the application is not found.
+            btnInstall.Enabled = false;
             await ExtractZipWithProgress(zipFileName, targetDir);
 
             // 4. Launch the main EXE
@@ -157,6 +160,7 @@ $Shortcut.Save()
             if (!File.Exists(exePath))
             {
                 MessageBox.Show("Could not find the application to launch: " + exePath);
+                btnInstall.Enabled = true;
                 return;
             }
             

@@ -132,7 +132,11 @@ public class Form1Tests : IDisposable
         {
             Get<Label>(form, "txtInstallPath").Text = folder;
             form.FormClosing += (s, e) => (progress, bar) = (Get<Label>(form, "lblProgress").Text, Get<Panel>(form, "panelProgressFront").Width);
-            Get<Button>(form, "btnInstall").PerformClick();
+            var install = Get<Button>(form, "btnInstall");
+            install.PerformClick();
+            // The first install awaits its extraction: a second click must not reach the open archive.
+            Assert.False(install.Enabled);
+            install.PerformClick();
             return Task.CompletedTask;
         });
         string exe = Path.Combine(folder, "Release/bizflow_ai.exe");
